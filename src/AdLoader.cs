@@ -9,6 +9,6 @@ public class AdLoader
 	/// These initializers read PelneVia.pelneVia the first time AdLoader is used, so that instance
 	/// must already exist then.
 	/// </summary>
-	public static string RateLinkIOS = PelneVia.pelneVia.RateURL;
-	public static string RateLinkANDROID = "market://details?id=" + PelneVia.pelneVia.packageName;
+	public static string RateLinkIOS = VGLib.vgLib.RateURL;
+	public static string RateLinkANDROID = "market://details?id=" + VGLib.vgLib.packageName;
 }

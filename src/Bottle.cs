@@ -122,7 +122,7 @@ public class Bottle : MonoBehaviour {
 			}else{
 				// A lantern that is not full opens the shop popup for that colour's refill item
 				// instead.
-				BoosterItem boosterItem = BoosterItem.LANDTERNFILL_RED;
+				Configurations.BoosterItem boosterItem = Configurations.BoosterItem.LANDTERNFILL_RED;
 				BoosterIcon.sprite = SpriteManager._instance.helps[(int)boosterItem];
 				string description = SpriteManager._instance.descs[(int)boosterItem];
 				booster.shop.ShowBuyBoosterPopup (boosterItem, CoinManager.BOOSTER_PRICE [(int)boosterItem], SpriteManager._instance.helps [(int)boosterItem], description);
@@ -139,7 +139,7 @@ public class Bottle : MonoBehaviour {
 				gamePlayController.State = GameState.LanternEffect;
 				EffectID += 2;
 			}else{
-				BoosterItem boosterItem = BoosterItem.LANDTERNFILL_BLUE;
+				Configurations.BoosterItem boosterItem = Configurations.BoosterItem.LANDTERNFILL_BLUE;
 				BoosterIcon.sprite = SpriteManager._instance.helps[(int)boosterItem];
 				string description = SpriteManager._instance.descs[(int)boosterItem];
 				booster.shop.ShowBuyBoosterPopup (boosterItem, CoinManager.BOOSTER_PRICE [(int)boosterItem], SpriteManager._instance.helps[(int)boosterItem], description);
@@ -156,7 +156,7 @@ public class Bottle : MonoBehaviour {
 				gamePlayController.State = GameState.LanternEffect;
 				EffectID += 4;
 			}else{
-				BoosterItem boosterItem = BoosterItem.LANDTERNFILL_GREEN;
+				Configurations.BoosterItem boosterItem = Configurations.BoosterItem.LANDTERNFILL_GREEN;
 				BoosterIcon.sprite = SpriteManager._instance.helps[(int)boosterItem];
 				string description = SpriteManager._instance.descs[(int)boosterItem];
 				booster.shop.ShowBuyBoosterPopup (boosterItem, CoinManager.BOOSTER_PRICE [(int)boosterItem], SpriteManager._instance.helps[(int)boosterItem], description);
@@ -174,7 +174,7 @@ public class Bottle : MonoBehaviour {
 				gamePlayController.State = GameState.LanternEffect;
 				EffectID += 8;
 			}else{
-				BoosterItem boosterItem = BoosterItem.LANDTERNFILL_YELLOW;
+				Configurations.BoosterItem boosterItem = Configurations.BoosterItem.LANDTERNFILL_YELLOW;
 				BoosterIcon.sprite = SpriteManager._instance.helps[(int)boosterItem];
 				string description = SpriteManager._instance.descs[(int)boosterItem];
 				booster.shop.ShowBuyBoosterPopup (boosterItem, CoinManager.BOOSTER_PRICE [(int)boosterItem], SpriteManager._instance.helps[(int)boosterItem], description);

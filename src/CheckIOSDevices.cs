@@ -22,7 +22,6 @@ public class CheckIOSDevices
 			|| iOSGen == UnityEngine.iOS.DeviceGeneration.iPodTouchUnknown) {
 			deviceType = "iphone";
 		}
-		deviceType = "iphone";
 
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Spine.Unity;
 
 /// <summary>
 /// A rescued child. Children needs at least two Spine skeletons, and Children[1] is the one shown

@@ -47,7 +47,7 @@ public class RewardSystem : MonoBehaviour {
 			txt_Time.gameObject.SetActive (false);
 		}
 		GetSaveTime ();
-		countDay = PlayerPrefs.GetInt ("Day0");
+		countDay = PlayerPrefs.GetInt ("Day");
 
 		if(!PlayerPrefs.HasKey(key_start_day)){
 			PlayerPrefs.SetInt (key_start_day, DateTime.Today.DayOfYear);

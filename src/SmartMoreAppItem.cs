@@ -60,7 +60,7 @@ public class SmartMoreAppItem : MonoBehaviour
 		if (!string.IsNullOrEmpty(appUrl))
 		{
 			Application.OpenURL(appUrl);
-			PelneVia.pelneVia.SendEvent("More App Click", "More App", "Download");
+			VGLib.vgLib.SendEvent("More App Click", "More App", "Download");
 		}
 	}
 

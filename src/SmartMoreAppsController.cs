@@ -31,11 +31,11 @@ public class SmartMoreAppsController : MonoBehaviour
 	{
 		// itemList needs at least as many entries as smartMoreApps, because each entry is indexed
 		// directly.
-		for (int i = 0; i < PelneVia.pelneVia.smartMoreApps.Count; i++)
+		for (int i = 0; i < VGLib.vgLib.smartMoreApps.Count; i++)
 		{
 			SmartMoreAppItem obj = itemList[i];
-			obj.appUrl = PelneVia.pelneVia.smartMoreApps[i].url;
-			obj.imageUrl = PelneVia.pelneVia.smartMoreApps[i].image;
+			obj.appUrl = VGLib.vgLib.smartMoreApps[i].url;
+			obj.imageUrl = VGLib.vgLib.smartMoreApps[i].image;
 			obj.gameObject.SetActive(true);
 			obj.LoadItem();
 		}

@@ -48,7 +48,7 @@ public class VungleController : MonoBehaviour {
         }else{
             keyTracking = "Level View Video Vungle";
         }
-        PelneVia.pelneVia.SendEvent(keyTracking, "View Video", "Click");
+        VGLib.vgLib.SendEvent(keyTracking, "View Video", "Click");
 	}
 
 	/// <summary>
@@ -69,7 +69,7 @@ public class VungleController : MonoBehaviour {
 		int playerCoins = PlayerPrefs.GetInt("coin", 0);
         CartController.cartcontroller.SetcoinNumber(playerCoins);
         CartController.cartcontroller.SetEnableButton();		
-        PelneVia.pelneVia.SendEvent(KeyTrack, "View Video", "Click");
+        VGLib.vgLib.SendEvent(KeyTrack, "View Video", "Click");
 	}
 
 	/// <summary>
