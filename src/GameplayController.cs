@@ -400,7 +400,8 @@ public class GameplayController : MonoBehaviour
             int x, y;
             _bubbleBoard.PositionToIndex(effect.localPosition, out x, out y);
             Bubble bubble = _bubbleBoard.GetBubble(x, y);
-            if (bubble != null && !bubble.markedToKill && !bubble.isMoving)
+            // A gift showing its burst is hidden for a moment; it pops once it is back.
+            if (bubble != null && bubble.gameObject.activeSelf && !bubble.markedToKill && !bubble.isMoving)
                 PopBubble(bubble, Vector3.zero, 1);
         }
     }
