@@ -137,15 +137,7 @@ public static class GameSceneBuilder
         var shop = Add<CartController>("Shop");
         shop.coinTexts = new[] { Label("Coins", hud) };
         shop.storePopup = Inactive(Panel("StorePopup", shop.transform, 240, 400, 400, 600).gameObject);
-        shop.storeItems = Enum.GetValues(typeof(Configurations.BoosterItem)).Cast<Configurations.BoosterItem>().Take(CoinManager.KEYITEM.Length).Select(item =>
-        {
-            var entry = Obj("Store" + item, shop.storePopup.transform, typeof(RectTransform), typeof(Button)).AddComponent<BoosterItem>();
-            entry.item = item;
-            entry.price = Label("Price", entry.transform, CoinManager.BOOSTER_PRICE[(int)item].ToString());
-            entry.icon = Picture("Icon", entry.transform);
-            entry.count = Label("Count", entry.transform);
-            return entry;
-        }).ToArray();
+        shop.storeItems = StoreEntries(shop.storePopup.transform);
         shop.addExtraBubblePopup = Inactive(Label("AddExtraBubblePopup", shop.transform, "Add 5 bubbles?").gameObject);
         shop.buyBoosterPopup = Inactive(Panel("BuyBoosterPopup", shop.transform, 240, 400, 360, 300).gameObject);
         shop.buyBoosterIcon = Picture("BoosterIcon", shop.buyBoosterPopup.transform);

@@ -77,14 +77,23 @@ public static class Program
     /// <summary>What a UI button's On Click does: a public method of a component on the named active object.</summary>
     public static void Call(string objectName, string target, string arg)
     {
-        GameObject go = GameObject.Find(objectName) ?? throw new ArgumentException("No active object named " + objectName);
         string[] parts = target.Split('.');
+        GameObject go = GameObject.Find(objectName) ?? (parts[0] == "GameObject" ? Engine.Roots().Select(r => Inside(r.transform, objectName)).FirstOrDefault(g => g != null) : null)
+            ?? throw new ArgumentException("No active object named " + objectName);
         object receiver = parts[0] == "GameObject" ? go : go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == parts[0])
             ?? throw new ArgumentException(objectName + " has no " + parts[0]);
         MethodInfo method = receiver.GetType().GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (arg == null ? 0 : 1))
             ?? throw new ArgumentException(parts[0] + " has no method " + parts[1]);
         object[] values = arg == null ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
         method.Invoke(receiver, values);
+    }
+
+    /// <summary>An object under t by name, active or not, as a panel a button's On Click opens.</summary>
+    static GameObject Inside(Transform t, string name)
+    {
+        for (int i = 0; i < t.childCount; i++)
+            if ((t.GetChild(i).name == name ? t.GetChild(i).gameObject : Inside(t.GetChild(i), name)) is GameObject go) return go;
+        return null;
     }
 
     static object Convert(string arg, Type type)

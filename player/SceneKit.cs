@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -76,6 +77,18 @@ public static class SceneKit
     }
 
     public static Button Press(string name, Transform parent) => Obj(name, parent, typeof(RectTransform)).AddComponent<Button>();
+
+    /// <summary>The store's entries, one a booster, each a button with its price, icon and owned count.</summary>
+    public static BoosterItem[] StoreEntries(Transform store) =>
+        Enum.GetValues(typeof(Configurations.BoosterItem)).Cast<Configurations.BoosterItem>().Take(CoinManager.KEYITEM.Length).Select(item =>
+        {
+            var entry = Obj("Store" + item, store, typeof(RectTransform), typeof(Button)).AddComponent<BoosterItem>();
+            entry.item = item;
+            entry.price = Label("Price", entry.transform, CoinManager.BOOSTER_PRICE[(int)item].ToString());
+            entry.icon = Picture("Icon", entry.transform);
+            entry.count = Label("Count", entry.transform);
+            return entry;
+        }).ToArray();
 
     /// <summary>A UI panel: a rectangle of that size centred at a screen pixel.</summary>
     public static RectTransform Panel(string name, Transform parent, float x, float y, float width, float height)

@@ -18,30 +18,33 @@ public class MovingQueue : MonoBehaviour
 
     public IEnumerator tweenTo(Vector3 destination, float duration, Vector3 manipulate = new Vector3())
     {
-        Vector3 initialPosition = transform.position;
+        return tween(destination, duration, manipulate, false);
+    }
+
+    public IEnumerator tweenToLocal(Vector3 destination, float duration, Vector3 manipulate = new Vector3())
+    {
+        return tween(destination, duration, manipulate, true);
+    }
+
+    IEnumerator tween(Vector3 destination, float duration, Vector3 manipulate, bool local)
+    {
+        Vector3 initialPosition = local ? transform.localPosition : transform.position;
         float timeThrough = 0.0f;
         while (timeThrough < duration)
         {
             timeThrough += Time.deltaTime;
             // manipulate bends the path: it is added most at half the duration.
-            transform.position = Vector3.Lerp(initialPosition, destination, timeThrough / duration)
+            Vector3 target = Vector3.Lerp(initialPosition, destination, timeThrough / duration)
                 + Vector3.Lerp(Vector3.zero, manipulate, Mathf.PingPong(timeThrough, duration / 2));
+            if (local)
+                transform.localPosition = target;
+            else
+                transform.position = target;
             yield return null;
         }
-        transform.position = destination;
-    }
-
-    public IEnumerator tweenToLocal(Vector3 destination, float duration, Vector3 manipulate = new Vector3())
-    {
-        Vector3 initialPosition = transform.localPosition;
-        float timeThrough = 0.0f;
-        while (timeThrough < duration)
-        {
-            timeThrough += Time.deltaTime;
-            transform.localPosition = Vector3.Lerp(initialPosition, destination, timeThrough / duration)
-                + Vector3.Lerp(Vector3.zero, manipulate, Mathf.PingPong(timeThrough, duration / 2));
-            yield return null;
-        }
-        transform.localPosition = destination;
+        if (local)
+            transform.localPosition = destination;
+        else
+            transform.position = destination;
     }
 }

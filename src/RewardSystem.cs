@@ -264,6 +264,7 @@ public class RewardSystem : MonoBehaviour {
 			PlayerPrefs.Save ();
 		}
 
+		StopAllCoroutines ();
 		StartCoroutine(CountDownTimer ());
 	}
 

@@ -25,6 +25,7 @@ public class VGAdsController : MonoBehaviour {
       isFirstTime = false;
       ShowSmartMoreApps ();
     }
+    ShowFullScreen ();
   }
 
 	void Update () {

@@ -10,7 +10,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -87,7 +86,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum TextureFormat { RGB24, RGBA32 }
+    public enum TextureFormat { RGB24 }
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp }
 
@@ -181,8 +180,6 @@ namespace UnityEngine
 
     public abstract class Collider2D : Behaviour
     {
-        public Vector2 offset;
-
         public abstract bool OverlapPoint(Vector2 point);
     }
 
@@ -192,7 +189,7 @@ namespace UnityEngine
 
         public override bool OverlapPoint(Vector2 point)
         {
-            Vector2 centre = (Vector2)transform.position + offset;
+            Vector2 centre = (Vector2)transform.position;
             return Vector2.Distance(centre, point) <= radius * Math.Abs(transform.lossyScale.x);
         }
     }
@@ -203,7 +200,7 @@ namespace UnityEngine
 
         public override bool OverlapPoint(Vector2 point)
         {
-            Vector2 centre = (Vector2)transform.position + offset;
+            Vector2 centre = (Vector2)transform.position;
             Vector3 scale = transform.lossyScale;
             return Math.Abs(point.x - centre.x) <= size.x * Math.Abs(scale.x) / 2 && Math.Abs(point.y - centre.y) <= size.y * Math.Abs(scale.y) / 2;
         }
