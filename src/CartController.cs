@@ -27,8 +27,6 @@ public class CartController : MonoBehaviour
     void Start()
     {
         SetcoinNumber(PlayerPrefs.GetInt("coin", 0));
-        SetEnableButton();
-        SetTextItem();
     }
 
     public static bool IsInternetConnection()
@@ -77,8 +75,11 @@ public class CartController : MonoBehaviour
         addExtraBubblePopup.SetActive(true);
     }
 
+    /// <summary>Opens the store with the counts and buttons as they are now.</summary>
     public void OpenStorePopup()
     {
+        SetEnableButton();
+        SetTextItem();
         storePopup.SetActive(true);
     }
 }
