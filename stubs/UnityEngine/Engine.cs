@@ -30,13 +30,11 @@ namespace UnityEngine
         public static bool mouseHeld { get; private set; }
         public static bool mouseDown { get; private set; }
         public static bool internetReachable = true;
-        /// <summary>Exceptions that scripts threw; the engine logs them and goes on, as Unity does.</summary>
-        public static readonly List<Exception> errors = new List<Exception>();
 
         /// <summary>Forgets every object, coroutine and scene, and restarts the clock.</summary>
         public static void Reset()
         {
-            objects.Clear(); coroutines.Clear(); doomed.Clear(); scenes.Clear(); seen.Clear(); errors.Clear();
+            objects.Clear(); coroutines.Clear(); doomed.Clear(); scenes.Clear(); seen.Clear();
             frameCount = 0; loadedLevel = -1; quitRequested = false; levelToLoad = null; inFrame = false; building = 0;
             mouseHeld = mouseDown = false; internetReachable = true;
         }
@@ -205,9 +203,9 @@ namespace UnityEngine
             return messages[(type, name)] = found;
         }
 
+        /// <summary>What a script throws is logged and the engine goes on, as Unity does.</summary>
         static void Log(Exception e)
         {
-            errors.Add(e);
             Console.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
         }
 

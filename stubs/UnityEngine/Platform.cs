@@ -78,9 +78,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Forgets what is in memory, so the file is read again at next use.</summary>
-        public static void Reload() { values = null; }
-
         static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
