@@ -20,7 +20,6 @@ public static class HomeSceneBuilder
         var audio = Add<AudioClipManager>("AudioClipManager");
         audio.music = Add<AudioSource>("Music", audio.transform);
         audio.music.clip = new AudioClip { name = "HomeMusic" };
-        audio.music.loop = true;
         audio.sound = Add<AudioSource>("Sound", audio.transform);
 
         Transform canvas = Obj("Canvas", null, typeof(RectTransform)).transform;

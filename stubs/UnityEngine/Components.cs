@@ -87,8 +87,8 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
 
     public enum TextureFormat { RGB24 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum FilterMode { Bilinear }
+    public enum TextureWrapMode { Repeat }
 
     public class Texture : Object
     {
@@ -148,11 +148,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>The state last played.</summary>
-        public string lastPlayed;
-
-        public void Play(string stateName) => lastPlayed = stateName;
-        public void Rebind() => lastPlayed = null;
+        public void Play(string stateName) { }
+        public void Rebind() { }
     }
 
     public class Animation : Behaviour
@@ -171,10 +168,9 @@ namespace UnityEngine
     {
         public bool isKinematic;
         public float angularDrag;
-        /// <summary>The force added so far; nothing moves.</summary>
-        public Vector2 force;
 
-        public void AddForce(Vector2 f) => force += f;
+        /// <summary>Nothing moves.</summary>
+        public void AddForce(Vector2 f) { }
     }
 
     public abstract class Collider2D : Behaviour
@@ -210,7 +206,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
         public bool isPlaying { get; private set; }
 
         public void Play()

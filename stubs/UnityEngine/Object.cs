@@ -21,9 +21,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object o) => ReferenceEquals(this, o);
-        public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation);
@@ -46,9 +43,6 @@ namespace UnityEngine
         bool active = true;
 
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object") { }
 
         /// <summary>With RectTransform among the types, that is the object's transform, as on a UI object.</summary>
         public GameObject(string name, params Type[] components)
@@ -115,8 +109,6 @@ namespace UnityEngine
         public override string name { get => owner.name; set => owner.name = value; }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
     }
 
@@ -165,8 +157,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
             return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
         }
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         /// <summary>With worldPositionStays the object keeps its place, turn and size in the world.</summary>
         public void SetParent(Transform newParent, bool worldPositionStays)

@@ -13,10 +13,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1f / Engine.FramesPerSecond;
-        public static float time => Engine.time;
     }
 
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+    public enum DeviceOrientation { Portrait, LandscapeLeft, LandscapeRight }
 
     public static class Input
     {
@@ -32,7 +31,7 @@ namespace UnityEngine
         public static int height = 800;
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -71,7 +70,6 @@ namespace UnityEngine
                     string[] parts = line.Split('\t', 3);
                     if (parts.Length < 3) continue;
                     if (parts[1] == "int" && int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) values[parts[0]] = i;
-                    else if (parts[1] == "float" && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) values[parts[0]] = f;
                     else if (parts[1] == "string") values[parts[0]] = parts[2];
                 }
                 return values;
@@ -81,10 +79,8 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Values[key] = value;
-        public static void SetFloat(string key, float value) => Values[key] = value;
         public static void SetString(string key, string value) => Values[key] = value;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => Values.Remove(key);
@@ -95,7 +91,6 @@ namespace UnityEngine
             File.WriteAllLines(path, Values.Select(pair => pair.Key + "\t" + (pair.Value switch
             {
                 int i => "int\t" + i.ToString(CultureInfo.InvariantCulture),
-                float f => "float\t" + f.ToString(CultureInfo.InvariantCulture),
                 _ => "string\t" + pair.Value,
             })));
         }
@@ -104,7 +99,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
         public override string ToString() => text;
     }
 
@@ -118,7 +112,7 @@ namespace UnityEngine
             if (systemTypeInstance != typeof(TextAsset) || !Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault();
             if (file == null) return null;
-            return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+            return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
         }
     }
 }
