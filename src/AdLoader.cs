@@ -6,7 +6,7 @@ public class AdLoader
 	public static string FullscreenAdThumbURL = "";
     public static List<string[]> MoreAppCellsData = new List<string[]>();
 	/// <summary>
-	/// These initializers read PelneVia.pelneVia the first time AdLoader is used, so that instance
+	/// These initializers read VGLib.vgLib the first time AdLoader is used, so that instance
 	/// must already exist then.
 	/// </summary>
 	public static string RateLinkIOS = VGLib.vgLib.RateURL;

@@ -175,6 +175,12 @@ public class BubbleBoard : MonoBehaviour
                     open.Enqueue(neighbour);
             }
         }
-        return GetBubbleList().FindAll(b => !hanging.Contains(b));
+        List<Bubble> floating = new List<Bubble>();
+        foreach (Bubble bubble in GetBubbleList())
+        {
+            if (!hanging.Contains(bubble))
+                floating.Add(bubble);
+        }
+        return floating;
     }
 }

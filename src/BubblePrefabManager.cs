@@ -34,7 +34,11 @@ public class BubblePrefabManager : MonoBehaviour
     /// </summary>
     public static GameObject GetPrefab(int id, ref int newID)
     {
-        Entry entry = _instance.prefabs.Find(e => e.id == id);
-        return entry == null ? null : entry.prefab;
+        foreach (Entry entry in _instance.prefabs)
+        {
+            if (entry.id == id)
+                return entry.prefab;
+        }
+        return null;
     }
 }

@@ -16,8 +16,6 @@ public class CartController : MonoBehaviour
     public Image buyBoosterIcon;
     public Text buyBoosterPrice;
     public Text buyBoosterDescription;
-    /// <summary>The item the buy popup offers.</summary>
-    public Configurations.BoosterItem buyBoosterItem;
 
     void Awake()
     {
@@ -63,7 +61,6 @@ public class CartController : MonoBehaviour
 
     public void ShowBuyBoosterPopup(Configurations.BoosterItem item, int price, Sprite icon, string description)
     {
-        buyBoosterItem = item;
         buyBoosterIcon.sprite = icon;
         buyBoosterPrice.text = price.ToString();
         buyBoosterDescription.text = description;

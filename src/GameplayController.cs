@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// Runs a level: loads it onto the board, shoots the loaded bubble where the player taps, pops the
@@ -90,27 +89,40 @@ public class GameplayController : MonoBehaviour
                 cannon._OrgPositionY = data[1];
                 cannon.range = row[0];
                 cannon.freq = row[1];
-                cannon.randomrange = row.Skip(2).ToArray();
+                cannon.randomrange = row.GetRange(2, row.Count - 2).ToArray();
             }
         }
         List<Bubble> bubbles = _bubbleBoard.GetBubbleList();
         // A lock opens the chains of its own kind (the same Lock number).
-        foreach (Bubble lockBubble in bubbles.Where(b => b.IsLock()))
+        foreach (Bubble lockBubble in bubbles)
         {
-            int kind = lockBubble.Lock;
-            lockBubble.ChainList = bubbles.Where(b => b.IsChain() && b.Lock == kind).ToList();
+            if (!lockBubble.IsLock())
+                continue;
+            lockBubble.ChainList = new List<Bubble>();
+            foreach (Bubble chain in bubbles)
+            {
+                if (chain.IsChain() && chain.Lock == lockBubble.Lock)
+                    lockBubble.ChainList.Add(chain);
+            }
         }
 
         Reload();
         bottles.ShowBottles();
         bottles.AppearBottles();
         booster.ShowBooster();
+        bool badboon = false, death = false, drain = false;
+        foreach (Bubble bubble in bubbles)
+        {
+            badboon |= bubble.subID == 14;
+            death |= bubble.ID == 13;
+            drain |= bubble.ID == 64;
+        }
         int badType = 0;
-        if (bubbles.Any(b => b.subID == 14))
+        if (badboon)
             badType = 14;
-        else if (bubbles.Any(b => b.ID == 13))
+        else if (death)
             badType = 13;
-        else if (bubbles.Any(b => b.ID == 64))
+        else if (drain)
             badType = 64;
         booster.SetActiveAntiBooster(badType);
         powerUp.UpdatePower();
@@ -193,8 +205,10 @@ public class GameplayController : MonoBehaviour
         kidsText.text = GameManager.currentInstance.result + "/" + GameManager.currentInstance.targetPanda;
         PopLitBubbles();
         // Bubbles that have left the board go back to the pool once their last effect has hidden them.
-        foreach (Bubble bubble in leaving.Where(b => !b.gameObject.activeSelf).ToList())
+        foreach (Bubble bubble in new List<Bubble>(leaving))
         {
+            if (bubble.gameObject.activeSelf)
+                continue;
             leaving.Remove(bubble);
             ObjectPool.instance.PoolObject(bubble.gameObject);
         }
@@ -264,8 +278,12 @@ public class GameplayController : MonoBehaviour
         Vector3 local = _bubbleBoard.transform.InverseTransformPoint(position);
         // Bubbles touch when their centres are a cell apart.
         float reach = Bubble.BUBBLE_RADIUS;
-        bool touched = local.y >= 0 || _bubbleBoard.GetBubbleList().Any(b => !b.markedToKill
-            && Vector3.Distance(b.transform.localPosition, new Vector3(local.x, local.y, b.transform.localPosition.z)) < reach);
+        bool touched = local.y >= 0;
+        foreach (Bubble other in _bubbleBoard.GetBubbleList())
+        {
+            if (!other.markedToKill && Vector3.Distance(other.transform.localPosition, new Vector3(local.x, local.y, other.transform.localPosition.z)) < reach)
+                touched = true;
+        }
         if (touched)
         {
             int x, y;
@@ -310,8 +328,13 @@ public class GameplayController : MonoBehaviour
                 if (!neighbour.IsNormalID() || popping.Contains(neighbour))
                     continue;
                 List<Bubble> group = Group(neighbour, neighbour.ID);
-                if (group.Count >= 2)
-                    popping.AddRange(group.Where(b => !popping.Contains(b)));
+                if (group.Count < 2)
+                    continue;
+                foreach (Bubble member in group)
+                {
+                    if (!popping.Contains(member))
+                        popping.Add(member);
+                }
             }
             if (popping.Count > 0)
                 popping.Insert(0, shot);
@@ -327,7 +350,7 @@ public class GameplayController : MonoBehaviour
             popping.Insert(0, shot);
 
         shootScoredCount = popping.Count > 0 ? shootScoredCount + 1 : 0;
-        Vector3 lowest = popping.Count > 0 ? popping.OrderBy(b => b.transform.position.y).First().transform.position : Vector3.zero;
+        Vector3 lowest = LowestPosition(popping);
         foreach (Bubble bubble in popping)
         {
             bubble.dieDelayCount = Mathf.RoundToInt(Vector3.Distance(bubble.transform.localPosition, shot.transform.localPosition) / Bubble.BUBBLE_RADIUS);
@@ -336,7 +359,7 @@ public class GameplayController : MonoBehaviour
 
         // Waits for the pops and the cells the elements light, which pop what they reach.
         float waited = 0;
-        while (!gameEnded && waited < 15f && (LitEffects().Any() || leaving.Any(b => b.gameObject.activeSelf && b.markedToKill && !b.isMoving && b.ID != 13)))
+        while (!gameEnded && waited < 15f && (LitEffects().Count > 0 || StillPopping()))
         {
             waited += Time.deltaTime;
             yield return null;
@@ -344,7 +367,7 @@ public class GameplayController : MonoBehaviour
 
         List<Bubble> floating = _bubbleBoard.GetFloatingBubbles();
         shootDropedCount = floating.Count > 0 ? shootDropedCount + 1 : 0;
-        Vector3 lowestDrop = floating.Count > 0 ? floating.OrderBy(b => b.transform.position.y).First().transform.position : Vector3.zero;
+        Vector3 lowestDrop = LowestPosition(floating);
         foreach (Bubble bubble in floating)
         {
             _bubbleBoard.RemoveBubble(bubble);
@@ -354,8 +377,11 @@ public class GameplayController : MonoBehaviour
         }
 
         powerUp.UpdatePower();
-        foreach (Bubble bubble in _bubbleBoard.GetBubbleList().Where(b => b.IsCannon()))
-            bubble.ShowingPart.GetComponentInChildren<CannonBubbleManager>().Randomchance();
+        foreach (Bubble bubble in _bubbleBoard.GetBubbleList())
+        {
+            if (bubble.IsCannon())
+                bubble.ShowingPart.GetComponentInChildren<CannonBubbleManager>().Randomchance();
+        }
 
         if (IsSuperAim)
         {
@@ -367,6 +393,31 @@ public class GameplayController : MonoBehaviour
         if (State == GameState.Playing && !gameEnded)
             Reload();
         isShooting = false;
+    }
+
+    /// <summary>The position of the lowest of the bubbles (the first of equals), or zero when there are none.</summary>
+    static Vector3 LowestPosition(List<Bubble> bubbles)
+    {
+        if (bubbles.Count == 0)
+            return Vector3.zero;
+        Bubble lowest = bubbles[0];
+        foreach (Bubble bubble in bubbles)
+        {
+            if (bubble.transform.position.y < lowest.transform.position.y)
+                lowest = bubble;
+        }
+        return lowest.transform.position;
+    }
+
+    /// <summary>Whether a popped bubble is still on its way out.</summary>
+    bool StillPopping()
+    {
+        foreach (Bubble bubble in leaving)
+        {
+            if (bubble.gameObject.activeSelf && bubble.markedToKill && !bubble.isMoving && bubble.ID != 13)
+                return true;
+        }
+        return false;
     }
 
     /// <summary>Takes a bubble off the board and pops it: its lantern fills by its rate and the power meter by one.</summary>
@@ -382,14 +433,16 @@ public class GameplayController : MonoBehaviour
     }
 
     /// <summary>The element effects lighting cells of the board now.</summary>
-    IEnumerable<Transform> LitEffects()
+    List<Transform> LitEffects()
     {
+        List<Transform> effects = new List<Transform>();
         string lit = Effect.instance.effect.name + "(Clone)";
         foreach (Transform child in _bubbleBoard.transform)
         {
             if (child.gameObject.activeSelf && child.name == lit)
-                yield return child;
+                effects.Add(child);
         }
+        return effects;
     }
 
     /// <summary>Pops each board bubble in a cell an element effect lights.</summary>

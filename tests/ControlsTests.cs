@@ -177,9 +177,9 @@ public class ControlsTests
         Game.bottles.UseBottle(2);
         CartController shop = Boosters.shop;
         Assert.True(shop.buyBoosterPopup.activeSelf);
-        Assert.Equal(Configurations.BoosterItem.LANDTERNFILL_BLUE, shop.buyBoosterItem);
         Assert.Same(SpriteManager._instance.helps[(int)Configurations.BoosterItem.LANDTERNFILL_BLUE], shop.buyBoosterIcon.sprite);
         Assert.Equal(CoinManager.BOOSTER_PRICE[(int)Configurations.BoosterItem.LANDTERNFILL_BLUE].ToString(), shop.buyBoosterPrice.text);
+        Assert.Equal(SpriteManager._instance.descs[(int)Configurations.BoosterItem.LANDTERNFILL_BLUE], shop.buyBoosterDescription.text);
     }
 
     [Fact]
