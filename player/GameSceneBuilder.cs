@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +17,6 @@ public static class GameSceneBuilder
     public static void Build()
     {
         BeginScene();
-        Obj("Main Camera", null, new Vector3(0, 0, -10), typeof(Camera));
         var manager = Add<GameManager>("GameManager");
 
         // Bubble prefabs: the bubble itself and the art of every type and part, by ID.
@@ -56,12 +54,7 @@ public static class GameSceneBuilder
         sprites.descs = items.Select(n => "What " + n + " does").ToArray();
         sprites.TransparentBubble = Blank("TransparentBubble");
 
-        var audio = Add<AudioClipManager>("AudioClipManager");
-        audio.music = Add<AudioSource>("Music", audio.transform);
-        audio.music.clip = new AudioClip { name = "GameMusic" };
-        audio.sound = Add<AudioSource>("Sound", audio.transform);
-        foreach (FieldInfo f in typeof(AudioClipManager).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
-            f.SetValue(audio, new AudioClip { name = f.Name });
+        Audio("GameMusic");
 
         var tutorial = Add<TutorialController>("TutorialController");
         tutorial.tutorialPanel = Inactive(Label("TutorialPanel", tutorial.transform, "Tap a full lantern to load its element").gameObject);

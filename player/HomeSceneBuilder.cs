@@ -14,13 +14,9 @@ public static class HomeSceneBuilder
     public static void Build()
     {
         BeginScene();
-        Obj("Main Camera", null, new Vector3(0, 0, -10), typeof(Camera));
         Add<HomeScene>("HomeScene");
         Add<VGLib>("VGLib");
-        var audio = Add<AudioClipManager>("AudioClipManager");
-        audio.music = Add<AudioSource>("Music", audio.transform);
-        audio.music.clip = new AudioClip { name = "HomeMusic" };
-        audio.sound = Add<AudioSource>("Sound", audio.transform);
+        Audio("HomeMusic");
 
         Transform canvas = Obj("Canvas", null, typeof(RectTransform)).transform;
         Text[] coins = { Label("Coins", canvas, "0"), null };

@@ -16,21 +16,19 @@ public static class Program
         Register();
         Engine.LoadScene(args.Length > 0 ? args[0] : "Loading");
         int scene = -1;
+        void Announce()
+        {
+            if (scene == Engine.loadedLevel) return;
+            scene = Engine.loadedLevel;
+            Console.WriteLine("Scene " + Engine.SceneName(scene));
+        }
+        Announce();
         string line;
         while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
         {
-            if (scene != Engine.loadedLevel)
-            {
-                scene = Engine.loadedLevel;
-                Console.WriteLine("Scene " + Engine.SceneName(scene));
-            }
             try { Run(line.Trim()); }
             catch (Exception e) { Console.WriteLine("Error: " + (e is TargetInvocationException ? e.InnerException : e).Message); }
-            if (scene != Engine.loadedLevel)
-            {
-                scene = Engine.loadedLevel;
-                Console.WriteLine("Scene " + Engine.SceneName(scene));
-            }
+            Announce();
         }
         PlayerPrefs.Save();
         return 0;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,11 +12,24 @@ public static class SceneKit
 {
     static GameObject prefabs;
 
-    /// <summary>A new scene's prefabs sit under an inactive root, so they never wake.</summary>
+    /// <summary>A new scene's camera; its prefabs sit under an inactive root, so they never wake.</summary>
     public static void BeginScene()
     {
         prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
+        Obj("Main Camera", null, new Vector3(0, 0, -10), typeof(Camera));
+    }
+
+    /// <summary>The music on one source and the sound effects, each a clip named after its field, on another.</summary>
+    public static AudioClipManager Audio(string music)
+    {
+        var audio = Add<AudioClipManager>("AudioClipManager");
+        audio.music = Add<AudioSource>("Music", audio.transform);
+        audio.music.clip = new AudioClip { name = music };
+        audio.sound = Add<AudioSource>("Sound", audio.transform);
+        foreach (FieldInfo f in typeof(AudioClipManager).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            f.SetValue(audio, new AudioClip { name = f.Name });
+        return audio;
     }
 
     public static GameObject Obj(string name, Transform parent = null, params Type[] components)
