@@ -360,6 +360,7 @@ public class BoosterManager : MonoBehaviour
         else
         {
             itemCountText.text = string.Empty;
+            boosterItem.transform.GetChild(1).gameObject.SetActive(false);
             boosterItem.transform.GetChild(2).gameObject.SetActive(true);
         }
         // Keeps the shop's item texts in step with the spent count.

@@ -129,6 +129,8 @@ public class Bubble : MonoBehaviour {
 		this.special = special;
 		this.subID = subID;
 		this.dataValue = value;
+		FrostedState = 0;
+		Lock = 0;
 
 		int newID = -1;
 		

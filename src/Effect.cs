@@ -725,6 +725,7 @@ public class Effect : MonoBehaviour {
                     }
                     obj.transform.parent = m_transform.parent;
                     obj.transform.localPosition = position;
+                    obj.transform.eulerAngles = new Vector3(0, 0, 0);
                     Animator anim = obj.GetComponent<Animator>();
                     anim.enabled = true;
                     if (type == 0)
@@ -769,6 +770,7 @@ public class Effect : MonoBehaviour {
                     }
                     obj.transform.parent = m_transform.parent;
                     obj.transform.localPosition = position;
+                    obj.transform.eulerAngles = new Vector3(0, 0, 0);
                     Animator anim = obj.GetComponent<Animator>();
                     anim.enabled = true;
                     if (type == 0)

@@ -53,7 +53,7 @@ public class GameplayScaler : MonoBehaviour
                 break;
 
             case ScalePolicy.HEIGHT_ONLY:
-                this.percentScale = Screen.height / this.baseRatio;
+                this.percentScale = Screen.height / ((BASE_HEIGHT / BASE_WIDTH) * Screen.width);
                 this.m_tranform.localScale = new Vector3(this.m_tranform.localScale.x, this.m_tranform.localScale.y * this.percentScale, this.m_tranform.localScale.z);
                 break;
 

@@ -10,7 +10,7 @@ public class SquirrelFaceController : MonoBehaviour {
 		// Only x and y count towards the distance.
 		float distance = Vector2.Distance (new Vector2 (this.transform.position.x, this.transform.position.y), new Vector2 (targetPosition.position.x, targetPosition.position.y));
 		float duration = distance / 70.0f;
-		this.moveToLocal (targetPosition.position, duration, new Vector3 (), this.Finish());
+		this.moveToLocal (this.transform.parent == null ? targetPosition.position : this.transform.parent.InverseTransformPoint (targetPosition.position), duration, new Vector3 (), this.Finish());
 	}
 
 	/// <summary>
@@ -39,7 +39,7 @@ public class SquirrelFaceController : MonoBehaviour {
 		while (Vector3.Distance(this.transform.localPosition, destination) >= 0.1f)
 		{
 			timeThrough += Time.deltaTime;
-			Vector3 target = Vector3.Lerp(initialPosition, destination, timeThrough);
+			Vector3 target = Vector3.Lerp(initialPosition, destination, timeThrough / speed);
 			this.transform.localPosition = target;
 			yield return null;
 		}

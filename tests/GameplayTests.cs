@@ -31,6 +31,8 @@ public class GameplayTests
         Assert.Equal(1, Game._loadedBubble.ID);
         Assert.Equal(0, Game._postWaitingBubble.ID);
         Assert.Equal("8", GameObject.Find("Shots").GetComponent<UnityEngine.UI.Text>().text);
+        // The squirrel's face has already slid to its target.
+        Assert.Equal(-2.2f, GameObject.Find("Squirrel").transform.position.x, 3);
     }
 
     [Fact]
@@ -39,6 +41,7 @@ public class GameplayTests
         TestKit.Open("GameScene", 1);
         Engine.Run(0.1f);
         Bubble hanging = Board.GetBubble(6, 1);
+        Kid kid = Board.GetBubble(6, 0).GetComponentInChildren<Kid>();
         Shoot(5, 1);
         foreach (var (x, y) in new[] { (5, 0), (6, 0), (7, 0), (5, 1), (6, 1) })
             Assert.Null(Board.GetBubble(x, y));
@@ -53,6 +56,8 @@ public class GameplayTests
         Assert.Equal(7, Game.shots);
         Assert.Equal(0, Game._loadedBubble.ID);
         Assert.True(Game.booster.rainBow.GetComponent<UnityEngine.UI.Button>().interactable);
+        // The freed kid is on its way to the left edge.
+        Assert.InRange(kid.transform.position.x, -2.9f, -0.1f);
     }
 
     [Fact]
