@@ -107,6 +107,8 @@ public class ItemGift : MonoBehaviour
 
         var now = DateTime.UtcNow;
         var da = now.Day;
+        if (da < starda)
+            da += DateTime.DaysInMonth(now.AddMonths(-1).Year, now.AddMonths(-1).Month);
         var ho = now.Hour;
         var min = now.Minute;
         var se = now.Second;
@@ -115,7 +117,8 @@ public class ItemGift : MonoBehaviour
         var totaltimenow = ho*60*60 + min*60 + se;
         // Whole days apart are counted from the day-of-month difference, plus the seconds
         // difference within the day. For example, a start of "5:23:0:0" and a current UTC time of
-        // 01:00:00 on day 6 gives 86400 + (3600 - 82800) = 7200.
+        // 01:00:00 on day 6 gives 86400 + (3600 - 82800) = 7200. A day below the start's is in
+        // the next month.
         var dif = (da - starda)*24*60*60 + (totaltimenow - totaltimestart);
 
         var day = 24*60*60;

@@ -60,9 +60,10 @@ public class RewardSystem : MonoBehaviour {
 		int curentDay = DateTime.Today.DayOfYear;
 		int curentYear = DateTime.Today.Year;
 		day_open_gift = 1;
-		// Any later year unlocks all seven days without comparing calendar days.
+		// A later year counts the calendar days since the start day, e.g. a start on the year's
+		// last day gives day 2 on the next day.
 		if(curentYear>startYear){
-			day_open_gift = 7;
+			day_open_gift = (DateTime.Today - new DateTime(startYear, 1, 1).AddDays(startDatDa - 1)).Days + 1;
 		}
 		else if(curentYear==startYear){
 			// Same-year difference of day-of-year values plus one, e.g. start 100 and today 103
@@ -150,6 +151,9 @@ public class RewardSystem : MonoBehaviour {
 		DateTime now = DateTime.UtcNow;
 		
 		int d_2 = now.Day;
+		if(d_2 < Day){
+			d_2 += DateTime.DaysInMonth(now.AddMonths(-1).Year, now.AddMonths(-1).Month);
+		}
 		int h_2 = now.Hour;
 		int m_2 = now.Minute;
 		int s_2 = now.Second;
@@ -159,6 +163,7 @@ public class RewardSystem : MonoBehaviour {
 		int time_total_next = h_2*3600 + m_2*60 + s_2;
 		// Seconds elapsed since the saved time, only using day-of-month, e.g. saved day 5 at
 		// 10:00:00 and now day 6 at 09:00:00 gives 82800, leaving 3600.
+		// A day below the saved one is in the next month.
 		int time_dl = (d_2-Day)*24*3600 + (time_total_next-time_total);
 		
 		int time2 = 24 * 3600;

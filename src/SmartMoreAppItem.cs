@@ -23,10 +23,13 @@ public class SmartMoreAppItem : MonoBehaviour
 
 	IEnumerator LoadIcon(string URL)
 	{
-		// Only a URL whose last dot sits four characters from the end, as in "icon.png", is kept;
-		// any other URL is set to null.
+		// Only a URL whose last dot sits four characters from the end, as in "icon.png", is loaded;
+		// any other URL ends the load with no request.
 		if (URL.LastIndexOf('.') != URL.Length - 4)
-			URL = null;
+		{
+			loading.SetActive(false);
+			yield break;
+		}
 
 		WWW imgurl = new WWW (URL);
 		yield return imgurl;
@@ -42,6 +45,7 @@ public class SmartMoreAppItem : MonoBehaviour
 			imgurl.Dispose ();
 		} else {
 			Debug.Log (imgurl.error);
+			imgurl.Dispose ();
 		}
 	}
 

@@ -98,6 +98,7 @@ public class VGAdsController : MonoBehaviour {
   public void HideSmartMoreApps()
   {
     SmartMoreApp.SetActive(false);
+    HomeScene.home.state = LastState;
     AudioClipManager.instance.Play();
   }
 

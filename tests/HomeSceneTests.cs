@@ -18,14 +18,14 @@ public class HomeSceneTests : IDisposable
         return path;
     }
 
-    /// <summary>HomeScene with the SDK answering two smart apps, nine more-apps and a fullscreen ad.</summary>
+    /// <summary>HomeScene with the SDK answering three smart apps (the third's icon a .jpeg), nine more-apps and a fullscreen ad.</summary>
     static void Open(bool promotions = true)
     {
         string icon = Png("icon.png", 64, 32), full = Png("full.png", 48, 80);
         string apps = string.Join(",", Enumerable.Range(1, 9).Select(i => $"{{\"title\":\"App{i}\",\"star\":\"4\",\"description\":\"d\",\"thumbnailUrl\":\"{icon}\"}}"));
         VGLib.file = Path.Combine(dir, promotions ? "promotions.json" : "none.json");
         File.WriteAllText(Path.Combine(dir, "promotions.json"), "{\"smartMoreApps\":[{\"url\":\"https://s/1\",\"image\":\"" + icon + "\"},{\"url\":\"https://s/2\",\"image\":\"" + icon +
-            "\"}],\"moreApps\":[" + apps + "],\"dataInfo\":{\"thumbnailUrl\":\"" + full + "\",\"appUrl\":\"https://s/full\"}}");
+            "\"},{\"url\":\"https://s/3\",\"image\":\"" + Path.ChangeExtension(icon, "jpeg") + "\"}],\"moreApps\":[" + apps + "],\"dataInfo\":{\"thumbnailUrl\":\"" + full + "\",\"appUrl\":\"https://s/full\"}}");
         TestKit.Open("HomeScene");
     }
 
@@ -47,8 +47,9 @@ public class HomeSceneTests : IDisposable
         Open();
         if (daysAgo >= 0)
         {
-            PlayerPrefs.SetInt("current_day", DateTime.Today.DayOfYear - daysAgo);
-            PlayerPrefs.SetInt("current_year", DateTime.Today.Year - yearsAgo);
+            DateTime start = DateTime.Today.AddDays(-daysAgo).AddYears(-yearsAgo);
+            PlayerPrefs.SetInt("current_day", start.DayOfYear);
+            PlayerPrefs.SetInt("current_year", start.Year);
             PlayerPrefs.SetString(RewardSystem.key_data_daily_gift, claimed);
         }
         if (dayGifted > 0) PlayerPrefs.SetInt("daygifted", dayGifted);
@@ -77,6 +78,7 @@ public class HomeSceneTests : IDisposable
         PlayerPrefs.SetInt("current_year", DateTime.Today.Year);
         PlayerPrefs.SetString(RewardSystem.key_data_daily_gift, "1111100");
         PlayerPrefs.SetInt("daygifted", 5);
+        PlayerPrefs.SetInt("Day", 2);
         Engine.Run(0.1f);
 
         Program.Call("6", "ItemGift.GetIt", null);
@@ -84,7 +86,7 @@ public class HomeSceneTests : IDisposable
         Assert.Equal(new[] { 1, 1, 1, 0 }, CoinManager.KEYITEM.Take(4).Select(key => PlayerPrefs.GetInt(key)));
         Assert.Equal("1111110", PlayerPrefs.GetString(RewardSystem.key_data_daily_gift));
         Assert.Equal(6, PlayerPrefs.GetInt("daygifted"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Day"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Day"));
         Assert.True(Day(6, "img_Cp").activeSelf);
         Assert.False(Day(6, "btn_Add").activeSelf);
         Engine.Run(2f);
@@ -111,7 +113,15 @@ public class HomeSceneTests : IDisposable
             Assert.True(item.downloadBtn.activeSelf);
             Assert.False(item.loading.activeSelf);
         }
-        Assert.Null(GameObject.Find("SmartItem3"));
+        // An icon that is no three-letter file is not asked for: no picture and no wait.
+        var jpeg = GameObject.Find("SmartItem3").GetComponent<SmartMoreAppItem>();
+        Assert.False(jpeg.loading.activeSelf);
+        Assert.False(jpeg.downloadBtn.activeSelf);
+        Assert.Null(GameObject.Find("SmartItem4"));
+
+        Program.Call("VGAdsController", "VGAdsController.HideSmartMoreApps", null);
+        Assert.Null(GameObject.Find("SmartMoreApp"));
+        Assert.Equal(Configurations.State.NOTHING, HomeScene.home.state);
 
         Engine.LoadScene("HomeScene");
         Engine.Run(0.1f);
