@@ -142,8 +142,6 @@ public class GameplayController : MonoBehaviour
         bubble.linkedBubbles.Clear();
         bubble.ChainList.Clear();
         bubble.effectID = 0;
-        bubble.FrostedState = 0;
-        bubble.Lock = 0;
         bubble.markedToKill = false;
         bubble.isMoving = false;
         bubble.dieDelayCount = 0;
