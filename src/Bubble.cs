@@ -97,7 +97,7 @@ public class Bubble : MonoBehaviour {
 	public int dieDelayCount = 0;
 	
 	private WaitForSeconds zeroPointTwentyFive = new WaitForSeconds(0.25f);
-	private WaitForSeconds zeroPointZeroTwo = new WaitForSeconds(0.1f);
+	private WaitForSeconds zeroPointOne = new WaitForSeconds(0.1f);
 	
 	private WaitForSeconds oneSecond = new WaitForSeconds(1f);
 	
@@ -216,7 +216,7 @@ public class Bubble : MonoBehaviour {
 		}
 
 		// All four element slots default to the base visual. SetActive(false) on any of them then
-		// hides the bubble unless AttachFire2 later gives that element its own object.
+		// hides the bubble unless AttachElement later gives that element its own object.
 		vinePart = ShowingPart;
 		sunPart= ShowingPart;
 		firePart = ShowingPart;
@@ -267,7 +267,7 @@ public class Bubble : MonoBehaviour {
 	/// Adds an element overlay under the visual. Only 5 to 8 have an effect. Fire and water get
 	/// sortingOrder 0 and 1, so water draws above fire.
 	/// </summary>
-	public void AttachFire2(int ID)
+	public void AttachElement(int ID)
 	{
 		int newType = -1;
 
@@ -469,7 +469,7 @@ public class Bubble : MonoBehaviour {
 		for (int i = 0; i < ChainList.Count; i++)
 		{
 			ChainList[i].UnLock();
-			yield return zeroPointZeroTwo;
+			yield return zeroPointOne;
 		}
 	}
 
@@ -492,14 +492,14 @@ public class Bubble : MonoBehaviour {
 		mq.moveTo(gameplayController.CFP.transform.position, 0.6f);
 		Destroy(face, 0.62f);
 
-		Kid kit = s_transform.GetComponentInChildren<Kid>();
-		gameplayController.AddKitToKitList(kit);
+		Kid kid = s_transform.GetComponentInChildren<Kid>();
+		gameplayController.AddKitToKitList(kid);
 		AccessoryPart = null;
-		kit.transform.parent = null;
+		kid.transform.parent = null;
 		
-		kit.transform.localScale = Vector3.one;
-		kit.transform.position = facePos + new Vector3(0, -0.2f, -0.5f);
-		kit.Move();
+		kid.transform.localScale = Vector3.one;
+		kid.transform.position = facePos + new Vector3(0, -0.2f, -0.5f);
+		kid.Move();
 		yield return new WaitForSeconds(0.02f);
 		GameObject particle_obj = Instantiate(BubblePrefabManager._instance.Particle, gameplayController.CFP.transform.position, Quaternion.identity) as GameObject;
 		Destroy(particle_obj, 0.8f);

@@ -583,7 +583,7 @@ public class GameplayController : MonoBehaviour
     {
         if (_loadedBubble != null)
         {
-            _loadedBubble.AttachFire2(ID);
+            _loadedBubble.AttachElement(ID);
             _loadedBubble.UpdateEffectID(ID);
         }
         State = GameState.Playing;
@@ -606,7 +606,7 @@ public class GameplayController : MonoBehaviour
         switch (power)
         {
             case 0:
-                _loadedBubble.AttachFire2(5);
+                _loadedBubble.AttachElement(5);
                 _loadedBubble.UpdateEffectID(5);
                 break;
             case 1:
