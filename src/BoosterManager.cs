@@ -52,7 +52,7 @@ public class BoosterManager : MonoBehaviour
     }
     public void ShowBooster()
     {
-        LoadBooster2();
+        LoadBooster();
         UpdateBoosterItem(rainBow, rainBowCount);
         UpdateBoosterItem(superAim, superAimCount);
         UpdateBoosterItem(superSwap, superSwapCount);
@@ -66,7 +66,7 @@ public class BoosterManager : MonoBehaviour
     /// anti lantern drain; UseBooster and SetBoosterItemCount use the same indices. A missing key
     /// reads as 0.
     /// </summary>
-    void LoadBooster2()
+    void LoadBooster()
     {
         rainBowCount = PlayerPrefs.GetInt(CoinManager.KEYITEM[0], 0);
         superAimCount = PlayerPrefs.GetInt(CoinManager.KEYITEM[1], 0);
@@ -159,8 +159,8 @@ public class BoosterManager : MonoBehaviour
     /// </summary>
     public void UseBooster(GameObject booster)
     {
-        // No booster can be used while State is 4 or 5 or while a shot is in flight.
-        if (gamePlayController.State == 4 || gamePlayController.State == 5 || gamePlayController.isShooting)
+        // No booster can be used once the round has finished or failed, or while a shot is in flight.
+        if (gamePlayController.State == GameState.Finished || gamePlayController.State == GameState.Failed || gamePlayController.isShooting)
             return;
         int colorRandom = -1;
 
@@ -176,13 +176,13 @@ public class BoosterManager : MonoBehaviour
                     // second one is refused and no booster is spent.
                     if (gamePlayController.State != 100 && gamePlayController.State != 101)
                     {
-                        GameObject rainbowPartef = BubblePrefabManager.GetPrefab(9, ref colorRandom);
-                        gamePlayController._loadedBubble._rainbowPart = Instantiate(rainbowPartef);
+                        GameObject rainbowPrefab = BubblePrefabManager.GetPrefab(9, ref colorRandom);
+                        gamePlayController._loadedBubble._rainbowPart = Instantiate(rainbowPrefab);
                         gamePlayController._loadedBubble._rainbowPart.transform.position = gamePlayController._loadedBubble.transform.position;
                         // SetParent keeps world position, then local scale is reset to the
                         // prefab's scale so the part is not scaled by the parent.
                         gamePlayController._loadedBubble._rainbowPart.transform.SetParent(gamePlayController._loadedBubble.ShowingPart.transform, true);
-                        gamePlayController._loadedBubble._rainbowPart.transform.localScale = rainbowPartef.transform.localScale;
+                        gamePlayController._loadedBubble._rainbowPart.transform.localScale = rainbowPrefab.transform.localScale;
                         gamePlayController._loadedBubble.effectID = 16;
                         // The plain bubble sprite is hidden so only the attached rainbow part is
                         // visible.
@@ -275,11 +275,11 @@ public class BoosterManager : MonoBehaviour
                 {
                     if (gamePlayController.State != 100 && gamePlayController.State != 101)
                     {
-                        GameObject dragonPartef = BubblePrefabManager.GetPrefab(15, ref colorRandom);
-                        gamePlayController._loadedBubble._dragonPart = Instantiate(dragonPartef);
+                        GameObject dragonPrefab = BubblePrefabManager.GetPrefab(15, ref colorRandom);
+                        gamePlayController._loadedBubble._dragonPart = Instantiate(dragonPrefab);
                         gamePlayController._loadedBubble._dragonPart.transform.position = gamePlayController._loadedBubble.transform.position;
                         gamePlayController._loadedBubble._dragonPart.transform.SetParent(gamePlayController._loadedBubble.ShowingPart.transform, true);
-                        gamePlayController._loadedBubble._dragonPart.transform.localScale = dragonPartef.transform.localScale;
+                        gamePlayController._loadedBubble._dragonPart.transform.localScale = dragonPrefab.transform.localScale;
                         gamePlayController._loadedBubble.effectID = 15;
                         gamePlayController._loadedBubble.ShowingPart.GetComponent<SpriteRenderer>().enabled = false;
                         // Only the dragon egg also spawns the bird effect; otherwise it mirrors
@@ -396,16 +396,16 @@ public class BoosterManager : MonoBehaviour
                         // only if one of its linked bubbles has the aimed id.
                         if (bb.ShowingPart.transform.GetChild(bb.ShowingPart.transform.childCount - 1).name == name)
                         {
-                            bool findDeathBubble = false;
+                            bool foundLinkedMatch = false;
                             for (int j = 0; j < bb.linkedBubbles.Count; j++)
                             {
                                 if (bb.linkedBubbles[j].ID == id)
                                 {
-                                    findDeathBubble = true;
+                                    foundLinkedMatch = true;
                                     break;
                                 }
                             }
-                            if (!findDeathBubble)
+                            if (!foundLinkedMatch)
                                 bb.ShowingPart.transform.GetChild(bb.ShowingPart.transform.childCount - 1).GetComponent<SpriteRenderer>().color = new Color32(202, 205, 205, 150);
 
                         }
@@ -420,18 +420,18 @@ public class BoosterManager : MonoBehaviour
                 else
                     if (bb.ID == id)
                 {
-                    bool findDeathBubble = false;
+                    bool foundLinkedMatch = false;
 
                     for (int j = 0; j < bb.linkedBubbles.Count; j++)
                     {
                         // Compares each linked bubble with bb's own ID, which here equals id.
                         if (bb.linkedBubbles[j].ID == bb.ID)
                         {
-                            findDeathBubble = true;
+                            foundLinkedMatch = true;
                             break;
                         }
                     }
-                    if (findDeathBubble)
+                    if (foundLinkedMatch)
                         bb.ShowingPart.GetComponent<SpriteRenderer>().color = new Color32(255, 255, 255, 255);
                     else
                     {
