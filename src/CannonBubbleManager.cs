@@ -34,11 +34,11 @@ public class CannonBubbleManager : MonoBehaviour
         count++;
         if (count >= freq)
         {
-            SetBubbleLinks();
+            FireAtNearestFreeCell();
             count = 0;
         }
     }
-    void SetBubbleLinks()
+    void FireAtNearestFreeCell()
     {
         int x;
         int y;

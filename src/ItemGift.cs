@@ -14,7 +14,7 @@ public class ItemGift : MonoBehaviour
     private int rainbowcount;
     private int superswapcount;
     private int superaimcount;
-    private int eagleEggCount;
+    private int dragonEggCount;
     public Text[] CoinText;
 
     private void Start()
@@ -217,9 +217,9 @@ public class ItemGift : MonoBehaviour
                 break;
 
             case Configurations.BoosterItem.DRAGONEGG:
-                eagleEggCount = PlayerPrefs.GetInt(CoinManager.KEYITEM[3]);
-                eagleEggCount++;
-                PlayerPrefs.SetInt(CoinManager.KEYITEM[3], eagleEggCount);
+                dragonEggCount = PlayerPrefs.GetInt(CoinManager.KEYITEM[3]);
+                dragonEggCount++;
+                PlayerPrefs.SetInt(CoinManager.KEYITEM[3], dragonEggCount);
                 break;
         }
     }

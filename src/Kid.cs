@@ -191,8 +191,7 @@ public class Kid : MonoBehaviour
             timeThrough += Time.deltaTime;
             Vector3 target = Vector3.Lerp(initialPosition, destination, timeThrough / duration);
             Vector3 manip = Vector3.Lerp(Vector3.zero, manipulate, Mathf.PingPong(timeThrough, duration / 2));
-            Vector3 tmp = target + manip;
-            this.transform.position = tmp;
+            this.transform.position = target + manip;
             yield return null;
         }
 

@@ -249,7 +249,7 @@ public class RewardSystem : MonoBehaviour {
 			if(!txt_Time.gameObject.activeInHierarchy){
 				txt_Time.gameObject.SetActive(true);
 			}
-			txt_Time.text = strhour + string.Empty + strminute+string.Empty + strsecond;
+			txt_Time.text = strhour + strminute + strsecond;
 		}
 		hasGift= true;
 	}

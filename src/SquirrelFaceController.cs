@@ -32,14 +32,14 @@ public class SquirrelFaceController : MonoBehaviour {
 		this.StartCoroutine(this.tweenToLocal(destination, duration, manipulate, nextAction));
 	}
 
-    private IEnumerator tweenToLocal(Vector3 destination, float speed, Vector3 manipulate = new Vector3(), IEnumerator nextAction = null)
+    private IEnumerator tweenToLocal(Vector3 destination, float duration, Vector3 manipulate = new Vector3(), IEnumerator nextAction = null)
 	{
 		float timeThrough = 0.0f;
 		Vector3 initialPosition = this.transform.localPosition;
 		while (Vector3.Distance(this.transform.localPosition, destination) >= 0.1f)
 		{
 			timeThrough += Time.deltaTime;
-			Vector3 target = Vector3.Lerp(initialPosition, destination, timeThrough / speed);
+			Vector3 target = Vector3.Lerp(initialPosition, destination, timeThrough / duration);
 			this.transform.localPosition = target;
 			yield return null;
 		}
